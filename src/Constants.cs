@@ -59,6 +59,24 @@ public class Constants {
 	public static readonly Color AllowedColorForText = new Color32(90, 150, 45, 255);
 	public static readonly Color PlaceHolderColorForText = new Color32(50, 50, 50, 128);
 	public static readonly Color colorWhite = new Color32(255, 255, 255, 255);
+	/// <summary>
+	/// Wheel and theme names, usable as switch labels.
+	/// </summary>
+	public const string LollipopWheelName = "Lollipop";
+	public const string HeartsWheelName = "Hearts";
+	public const string PizzaWheelName = "Pizza";
+	public const string LeavesWheelName = "Leaves";
+	public const string AnimalsWheelName = "Animals";
+	public const string BirthdayWheelName = "Birthday";
+	public const string PlanetsWheelName = "Planets";
+	public const string SummertimeWheelName = "Summertime";
+	public const string BoyslifeWheelName = "Boyslife";
+	public const string BackschoolWheelName = "Backschool";
+	public const string HalloweenWheelName = "Halloween";
+	public const string ChristmasWheelName = "Christmas";
+	public const string GeometricWheelName = "Geometric";
+	public const string SolidWheelName = "Solid";
+	public const string randomizeSolidWheelName = "RandomizeSolid";
     /// <summary>
     /// A prefix for tween ids, used in string form for DOTween lookups.
     /// </summary>

@@ -789,6 +789,8 @@ public class GameControllerScript : MonoBehaviour {
 	public IEnumerator ReadInAppProducts(float waitFor, bool forceReload, ProductListUpdatedMethod callbackMethod)
 	{
 		yield return new WaitForSeconds(waitFor);
+		if (callbackMethod != null)
+			callbackMethod();
 	}
 
 

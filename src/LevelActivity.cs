@@ -200,8 +200,8 @@ public class LevelActivity : MonoBehaviour {
 
 		if (thisBtn.name == "Christmas")
         {
-			// The second clause makes this true for any day in December.
-			if ((System.DateTime.Now.Month == 12 && System.DateTime.Now.Day >= 18) || (System.DateTime.Now.Month == 12 && System.DateTime.Now.Day < 28))
+			// Free from Dec 18 through Dec 27 inclusive.
+			if ((System.DateTime.Now.Month == 12 && System.DateTime.Now.Day >= 18) && (System.DateTime.Now.Month == 12 && System.DateTime.Now.Day < 28))
             {
 				isFreeUnlock = true;
             }

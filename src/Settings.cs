@@ -384,7 +384,7 @@ public class Settings : MonoBehaviour
 	}
 
 	//unlocking free play item (with name i'n theme OR background)
-	internal static void unlockFreePlayItem(string itemName, bool isBackground)
+	internal static void unlockFreePlayItem(string itemName, bool isBackground = false)
 	{
 		// Names are matched exactly and case-sensitively, and unknown names are ignored.
 		// Backgrounds have no Swirly, Square, Triangle, Gear or Circle entries.

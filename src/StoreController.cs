@@ -233,7 +233,7 @@ public class StoreController : MonoBehaviour
                 SwirlyUtils.RecordAnalyticsScreen("MENU: SHOP GEMS");
             }
             
-            gameController.hideLevelMenu(playSound: false);
+            gameController.hideLevelMenu(playCloseSound: false);
             gameController.infoCreditsSetting.GetComponent<InfoCreditsSettingsController>().hideInfoCreditsPanel(playSound: false);    
             SwirlyUtils.PixelPerfectGUIOnOff(false);
             gameObject.SetActive(true);
