@@ -1,0 +1,59 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test boots the game from the start on a fresh PlayerPrefs file, with the server stand-in on 127.0.0.1.
+public abstract class GameTest : IDisposable
+{
+	static readonly string dir = Directory.CreateTempSubdirectory("game-tests").FullName;
+	protected static readonly string CouponsFile = Path.Combine(dir, "coupons.json");
+	protected static readonly string ServerData = Path.Combine(dir, "server");
+	static readonly HttpListener server = StartServer();
+
+	// Everything the start printed since the test began: reports (sounds, pages, quit) and `show` output.
+	protected string Out = "";
+
+	static HttpListener StartServer()
+	{
+		Directory.CreateDirectory(ServerData);
+		foreach (var f in new[] { "server.json", "players.json" })
+			File.Copy(Path.Combine(AppContext.BaseDirectory, f), Path.Combine(ServerData, f), true);
+		var l = new TcpListener(IPAddress.Loopback, 0);
+		l.Start();
+		int port = ((IPEndPoint)l.LocalEndpoint).Port;
+		l.Stop();
+		WWW.ServerBase = "http://127.0.0.1:" + port;
+		return GameServer.Start(port, CouponsFile, ServerData);
+	}
+
+	protected GameTest() : this(null) { }
+
+	// before: what a test sets up (prefs, server data) before the game starts.
+	protected GameTest(Action before)
+	{
+		Engine.Reset();
+		PlayerPrefs.FilePath = Path.Combine(dir, Guid.NewGuid() + ".json");
+		File.WriteAllText(CouponsFile, "{}");
+		File.Copy(Path.Combine(AppContext.BaseDirectory, "server.json"), Path.Combine(ServerData, "server.json"), true);
+		before?.Invoke();
+		Out = Game.Boot();
+	}
+
+	// Runs the commands as typed into the start; returns what they printed.
+	protected string Do(params string[] commands)
+	{
+		string said = "";
+		foreach (var c in commands) said += Game.Do(c);
+		Out += said;
+		return said;
+	}
+
+	protected static GameControllerScript G => UnityEngine.Object.FindObjectOfType<GameControllerScript>();
+
+	public void Dispose() => Engine.Reset();
+}
