@@ -22,12 +22,10 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => !(o is null) && !o.destroyed;
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
-        public static Object Instantiate(Object original) => Cloner.Clone(original, null, null, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, position, rotation, null);
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, null, null, parent);
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, null, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Clone(original, position, rotation, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, null, null, parent);
+        public static Object Instantiate(Object original) => Cloner.Clone(original, null, null);
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, position, rotation);
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, null);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Clone(original, position, rotation);
 
         public static void Destroy(Object obj) => Destroy(obj, 0f);
         public static void Destroy(Object obj, float t)
@@ -288,7 +286,7 @@ namespace UnityEngine
     // Instantiate: deep copy of a hierarchy, references inside the copy remapped to the copy.
     static class Cloner
     {
-        internal static Object Clone(Object original, Vector3? pos, Quaternion? rot, Transform parent)
+        internal static Object Clone(Object original, Vector3? pos, Quaternion? rot)
         {
             var srcGo = original as GameObject ?? (original as Component)?.gameObject;
             if (srcGo == null) return original.CloneShallow();
@@ -314,7 +312,6 @@ namespace UnityEngine
             root.name = srcGo.name + "(Clone)";
             Engine.objects.AddRange(made);
             if (pos.HasValue) { root.transform.position = pos.Value; root.transform.rotation = rot.Value; }
-            if (parent != null) root.transform.SetParent(parent, false);
             if (!Engine.building)
                 foreach (var g in made)
                     if (g.Live) foreach (var c in g.comps.ToList()) Engine.Wake(c);
