@@ -6,7 +6,6 @@ using Xunit;
 // The rules that jobs 10-18 rest on: language fallback, leaderboard replies, players' platforms, Crypt, swipes.
 public class AppRulesTests : GameTest
 {
-	public AppRulesTests() : base(() => Settings.currentGameMode = GameMode.LEVELMENU) { }
 
 	static string Yes => Translator.Get("CODE.MODAL.BTN.YES");
 
@@ -27,8 +26,7 @@ public class AppRulesTests : GameTest
 		Assert.Equal("en", Settings.currentLangCode);
 
 		ObscuredPrefs.SetString("currentLangCode", "pl-PL");
-		Engine.Reset();
-		Game.Boot();
+		Restart();
 		Assert.Equal("TAK", Yes);
 	}
 

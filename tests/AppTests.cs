@@ -6,9 +6,6 @@ using Xunit;
 // sounds and voices, backgrounds, FPS/frame rate/swipes/spinner.
 public class AppTests : GameTest
 {
-	// A new run starts on the home screen (the mode is a static that an earlier test may have left in free play).
-	public AppTests() : base(() => Settings.currentGameMode = GameMode.LEVELMENU) { }
-
 	const string Polish = "infoCreditsSetting/WholeHudList/SettingsTab/Languages/pl";
 
 	[Fact]
@@ -73,14 +70,10 @@ public class AppTests : GameTest
 		Do("send GameController GameOver", "send GameController RestartGame true", "send ContinueDialog OnContinueWith videoad", "wait 1");
 		Assert.False(G.isGameOver);
 		Assert.Equal(ads + 1, Settings.ShownInterstitials);
-		try
-		{
-			Settings.AreAdsRemoved = true;
-			Do("send GameController GameOver", "send GameController RestartGame", "wait 1");
-			Assert.False(G.isGameOver);
-			Assert.Equal(ads + 1, Settings.ShownInterstitials);
-		}
-		finally { Settings.AreAdsRemoved = false; }
+		Settings.AreAdsRemoved = true;
+		Do("send GameController GameOver", "send GameController RestartGame", "wait 1");
+		Assert.False(G.isGameOver);
+		Assert.Equal(ads + 1, Settings.ShownInterstitials);
 	}
 
 	[Fact]
@@ -105,8 +98,7 @@ public class AppTests : GameTest
 	public void Job15_rate_reminder_on_the_5th_run_then_email_feedback_when_declined()
 	{
 		CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("gameRunCounter", 5);
-		Engine.Reset();
-		Out = Game.Boot();
+		Out = Restart();
 		Do("wait 1.5");
 		Assert.Contains("Question: You have started the game 5 times!", Do("show"));
 		Do("send Modal buttonClicked NO");
@@ -179,27 +171,18 @@ public class VersionCheckTests : GameTest
 		string file = Path.Combine(ServerData, "server.json");
 		File.WriteAllText(file, File.ReadAllText(file).Replace("\"1.9.1.0\"", "\"2.0.0.0\"").Replace("\"isOn\": false", "\"isOn\": true")
 			.Replace("\"addeals\": 0, \"heyzap\": 0, \"admob\": 1", "\"addeals\": 3, \"heyzap\": 0"));
-		Settings.wasVersionChecked = false;
-		Settings.currentGameMode = GameMode.LEVELMENU;
 	}) { }
 
 	[Fact]
 	public void Job12_version_check_gives_the_update_prompt_special_offer_and_ad_networks()
 	{
-		try
-		{
-			Assert.Equal((true, false, false), (Settings.useAdDealsNetworkInterstitials,
-				Settings.useHeyZapNetworkInterstitials, Settings.useAdMobNetworkInterstitials));
+		Assert.Equal((true, false, false), (Settings.useAdDealsNetworkInterstitials,
+			Settings.useHeyZapNetworkInterstitials, Settings.useAdMobNetworkInterstitials));
 
-			Do("send GameController gameMenuClick storeBTN", "wait 2");
-			Assert.Contains("SpecialOffer/Title: Double gems", Do("show"));
-			Do("send StoreController hideStore", "wait 1", "back");
-			Assert.Contains("Question: A new version of the game is available.", Do("show"));
-			Assert.Contains("open market://details?id=", Do("send Modal buttonClicked YES"));
-		}
-		finally
-		{
-			Settings.isUpdateAvailable = Settings.isSpecialOfferAvailable = Settings.userHasUpdatedTheApp = false;
-		}
+		Do("send GameController gameMenuClick storeBTN", "wait 2");
+		Assert.Contains("SpecialOffer/Title: Double gems", Do("show"));
+		Do("send StoreController hideStore", "wait 1", "back");
+		Assert.Contains("Question: A new version of the game is available.", Do("show"));
+		Assert.Contains("open market://details?id=", Do("send Modal buttonClicked YES"));
 	}
 }

@@ -2,6 +2,9 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -36,12 +39,26 @@ public abstract class GameTest : IDisposable
 	// before: what a test sets up (prefs, server data) before the game starts.
 	protected GameTest(Action before)
 	{
-		Engine.Reset();
 		PlayerPrefs.FilePath = Path.Combine(dir, Guid.NewGuid() + ".json");
 		File.WriteAllText(CouponsFile, "{}");
 		File.Copy(Path.Combine(AppContext.BaseDirectory, "server.json"), Path.Combine(ServerData, "server.json"), true);
+		Out = Restart(before);
+	}
+
+	// The game's static fields as the program starts (arrays copied), put back by Restart.
+	static readonly (FieldInfo field, object value)[] statics = typeof(Settings).Assembly.GetTypes()
+		.Where(t => !t.ContainsGenericParameters)
+		.SelectMany(t => { RuntimeHelpers.RunClassConstructor(t.TypeHandle); return t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic); })
+		.Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, f.GetValue(null))).ToArray();
+
+	// A new run of the app on the same PlayerPrefs file: the engine and the game's static state as when the
+	// program starts, then the start's boot; returns what it printed.
+	protected static string Restart(Action before = null)
+	{
+		Engine.Reset();
+		foreach (var (field, value) in statics) field.SetValue(null, value is Array a ? a.Clone() : value);
 		before?.Invoke();
-		Out = Game.Boot();
+		return Game.Boot();
 	}
 
 	// Runs the commands as typed into the start; returns what they printed.

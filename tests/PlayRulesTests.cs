@@ -33,18 +33,13 @@ public class PlayRulesTests : GameTest
 			G.GameOver(false, false);
 			return Settings.gemsValue - before;
 		}
-		bool ads = Settings.AreAdsRemoved;
-		try
-		{
-			Assert.Equal(14, Gift(7, 0, 1));     // twice the new high score
-			Assert.Equal(20, Gift(15, 0, 1));    // at most 20
-			Assert.Equal(0, Gift(7, 7, 1));      // not above the high score
-			Assert.Equal(10, Gift(0, 0, 10));    // the 10th game
-			Assert.Equal(25, Gift(0, 0, 25));
-			Assert.Equal(0, Gift(0, 0, 11));
-			Assert.Equal(40 + 100, Gift(15, 0, 50, true));   // the doubler doubles both
-		}
-		finally { Settings.GemsDoublerEnabled = false; Settings.AreAdsRemoved = ads; }
+		Assert.Equal(14, Gift(7, 0, 1));     // twice the new high score
+		Assert.Equal(20, Gift(15, 0, 1));    // at most 20
+		Assert.Equal(0, Gift(7, 7, 1));      // not above the high score
+		Assert.Equal(10, Gift(0, 0, 10));    // the 10th game
+		Assert.Equal(25, Gift(0, 0, 25));
+		Assert.Equal(0, Gift(0, 0, 11));
+		Assert.Equal(40 + 100, Gift(15, 0, 50, true));   // the doubler doubles both
 	}
 
 	[Fact]

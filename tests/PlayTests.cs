@@ -7,7 +7,6 @@ using Xunit;
 // Jobs 2, 3, 4 and 19: free play, continues, story mode, and what a restart keeps.
 public class PlayTests : GameTest
 {
-	public PlayTests() : base(() => Settings.currentGameMode = GameMode.LEVELMENU) { }
 
 	// A tap drops the ball; while it falls the wheel is held with a segment of its colour (or another) on top.
 	string Drop(bool match)
@@ -125,8 +124,7 @@ public class PlayTests : GameTest
 		Drop(true); Drop(false);
 		Do("quit");
 
-		Engine.Reset();
-		Assert.DoesNotContain("sound music", Game.Boot());
+		Assert.DoesNotContain("sound music", Restart());
 		var shown = Do("show");
 		Assert.Contains("GemsText: 303", shown);   // 1000 - 300 - 400 + 1 + 2 for the high score
 		Assert.Contains("HighScoreText: 1", shown);
