@@ -113,9 +113,6 @@ namespace UnityEngine
             Engine.ChangeActivity(this, () => activeSelfFlag = value);
         }
 
-        public void SendMessage(string methodName) => Engine.Send(this, methodName, null, false);
-        public void SendMessage(string methodName, object value) => Engine.Send(this, methodName, value, true);
-
         public static GameObject Find(string name)
         {
             var parts = name.Split('/');
@@ -149,8 +146,6 @@ namespace UnityEngine
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-        public void SendMessage(string methodName) => go.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
     }
 
     public class Behaviour : Component

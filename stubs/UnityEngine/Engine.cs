@@ -1,7 +1,6 @@
 // Engine stand-in (UnityEngine): the frame loop, scenes, lifecycle messages, Time, Input, Application, Screen, Debug.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Reflection;
 
@@ -215,46 +214,6 @@ namespace UnityEngine
         {
             try { m.Invoke(target, args); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
-        }
-
-        internal static void Send(GameObject g, string name, object arg, bool hasArg)
-        {
-            bool any = false;
-            if (g.activeInHierarchy)
-                foreach (var c in g.comps.OfType<MonoBehaviour>().ToList())
-                {
-                    var cands = new List<MethodInfo>();
-                    for (var t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-                        cands.AddRange(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                                        .Where(x => x.Name == name && x.GetParameters().Length <= 1));
-                    foreach (var m in cands.OrderBy(x => x.GetParameters().Length == (hasArg ? 1 : 0) ? 0 : 1))
-                    {
-                        var ps = m.GetParameters();
-                        object v = null;
-                        if (ps.Length == 1 && !TryConvert(hasArg ? arg : null, ps[0].ParameterType, out v)) continue;
-                        var args = ps.Length == 1 ? new[] { v } : null;
-                        any = true;
-                        Invoke(m, c, args);
-                        break;
-                    }
-                }
-            if (!any) Debug.LogError("SendMessage " + name + " has no receiver on " + g.name + (g.activeInHierarchy ? "" : " (inactive)"));
-        }
-
-        static bool TryConvert(object arg, Type type, out object value)
-        {
-            value = null;
-            try
-            {
-                if (arg == null) { value = type.IsValueType ? Activator.CreateInstance(type) : null; return true; }
-                if (type.IsInstanceOfType(arg)) { value = arg; return true; }
-                if (arg is GameObject go && typeof(Component).IsAssignableFrom(type)) { value = go.GetComponent(type); return value != null; }
-                if (arg is Component co && type == typeof(GameObject)) { value = co.gameObject; return true; }
-                if (type.IsEnum) { value = Enum.Parse(type, arg.ToString(), true); return true; }
-                if (arg is IConvertible && typeof(IConvertible).IsAssignableFrom(type)) { value = Convert.ChangeType(arg, type, CultureInfo.InvariantCulture); return true; }
-            }
-            catch (Exception) { }
-            return false;
         }
 
         internal static void Broadcast(string name, object arg = null)
