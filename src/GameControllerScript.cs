@@ -1043,7 +1043,7 @@ public class GameControllerScript : MonoBehaviour {
 			}
 			else if (HUDWonGame.activeSelf == true)
 			{
-				HUDWonGame.GetComponent<WonStarsScreen>().closeWonMessageAndShowMenu(true, false);
+				HUDWonGame.GetComponent<WonStarsScreen>().closeWonMessageAndShowMenu(true, true);
 			}
 			else if (StageMenuSelector.activeSelf == true)
 			{

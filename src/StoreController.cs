@@ -658,6 +658,7 @@ public class StoreController : MonoBehaviour
             else
             {
                     pricetext.text = "- " + stagePrice.ToString();
+                pricetext.enabled = true;
                 itemgemImg.color = Constants.colorFullAlpha;
             }
 
@@ -818,7 +819,7 @@ public class StoreController : MonoBehaviour
     void sellOwnedStage(string stageName)
     {
         Settings.lockStage(stageName);
-        Settings.gemsValue += (ObscuredInt)Settings.getStagePrice(stageName);   
+        Settings.gemsValue += (ObscuredInt)(Settings.getStagePrice(stageName) / 2);   
         gameController.updateGemsText();
         updateBuyButtonsForOwned();
         sellAnimation();
@@ -942,7 +943,6 @@ public class StoreController : MonoBehaviour
     {        
         if (!Settings.isStageUnlocked(stageName))
         {
-            modalDialog.ShowModalYesNo("SELL_OWNEDSTAGE", ModalButtonsType.YESNO, string.Format("You already own this stage! Do you want to give it back and recover {0} gems of your initial purchase?", (stagePrice / 2)), ModalResult, stageName);
             if (buyIfPossible(stagePrice))
             {
                 Settings.unlockLevel(stageName);
@@ -956,6 +956,10 @@ public class StoreController : MonoBehaviour
                 modalDialog.ShowModalYesNo("VISIT_STORE", ModalButtonsType.YESNO, Translator.Get("CODE.STORE.BUYCOLORS.MODAL"), ModalResult);
                 SwirlyUtils.RecordAnalyticsHit("GAME_ECONOMY", "Gems NO GEMS", "Buy impossible " + stageName, stagePrice);
             }
+        }
+        else
+        {
+            modalDialog.ShowModalYesNo("SELL_OWNEDSTAGE", ModalButtonsType.YESNO, string.Format("You already own this stage! Do you want to give it back and recover {0} gems of your initial purchase?", (stagePrice / 2)), ModalResult, stageName);
         }
     }
     void buyCredits(Transform item, int howMany, int stagePrice)

@@ -53,6 +53,15 @@ public class AppTests : GameTest
 		Assert.Contains("Question: Do you want to abandon this game?", Do("show"));
 		Do("send Modal buttonClicked YES", "wait 1");
 		Assert.True(G.isGameOver);
+
+		// A lost story game's result screen: back leaves to the menu and starts no new game.
+		Do("send GameController onPlayButtonClick", "send LevelSelector/Page1/Row1/Swirly enterStage Swirly",
+			"send StageMenuSelector playStage 2", "wait 1");
+		Drop(false);
+		Assert.Contains("HUDWonGame/ResultsPanel/GemsResults: 0", Do("wait 12", "show"));   // TRY AGAIN or DON'T WORRY
+		var said = Do("back", "wait 1", "show");
+		Assert.DoesNotContain("sound ball_spawn", said);
+		Assert.Contains("panels: HUDTop, HUDWheel, HUDHomeScreenButtons, StageMenuSelector\n", said.Replace("\r", ""));
 	}
 
 	[Fact]

@@ -70,6 +70,22 @@ public abstract class GameTest : IDisposable
 		return said;
 	}
 
+	// A tap drops the ball; while it falls the wheel is held with a segment of its colour (or another) on top.
+	protected string Drop(bool match)
+	{
+		string said = Do("wait 0.4");   // a new ball comes 0.3 s after a score or a continue
+		var ball = UnityEngine.Object.FindObjectOfType<Rigidbody2D>();
+		var seg = G.circle.GetComponentsInChildren<CollideWithWheelScript>().First(s => (s.tag == ball.tag) == match);
+		var mid = seg.GetComponents<CircleCollider2D>().Aggregate(Vector2.zero, (m, c) => m + c.offset);
+		said += Do("tap");
+		for (int f = 0; f < 120 && ball.tag != "DoNotTriggerAgain"; f++)
+		{
+			G.circle.transform.rotation = Quaternion.Euler(0, 0, (float)Math.Atan2(mid.x, mid.y) * Mathf.Rad2Deg);
+			Engine.Step();
+		}
+		return said + Do("wait 0.1");
+	}
+
 	protected static GameControllerScript G => UnityEngine.Object.FindObjectOfType<GameControllerScript>();
 
 	public void Dispose() => Engine.Reset();

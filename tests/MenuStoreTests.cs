@@ -133,6 +133,15 @@ public class StoreTests : GameTest
 		Assert.Contains("GemsText: 800", screen);
 		Assert.Contains("ContinueText: 11", screen);
 		Assert.DoesNotContain("ItemsTab/List/Gear/BuySell/Price", screen);
+		Assert.DoesNotContain("You already own", screen);
+
+		// An owned stage is offered back for half its price.
+		Assert.Contains("Question: You already own this stage! Do you want to give it back and recover 500 gems",
+			Do("send StoreController buy StagesTab/List/Lollipop", "show"));
+		screen = Do("send Modal buttonClicked YES", "send StoreController changeTab 1", "wait 1", "show");
+		Assert.False(Settings.isStageUnlocked("Lollipop"));
+		Assert.Contains("GemsText: 1300", screen);
+		Assert.Contains("StagesTab/List/Lollipop/BuySell/Price: - 1000", screen);
 
 		Do("send StoreController hideStore", "wait 1", "send GameController gameMenuClick removeadsBTN", "send Modal buttonClicked YES", "wait 1");
 		Assert.False(Settings.AreAdsRemoved);

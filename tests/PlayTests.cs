@@ -7,23 +7,6 @@ using Xunit;
 // Jobs 2, 3, 4 and 19: free play, continues, story mode, and what a restart keeps.
 public class PlayTests : GameTest
 {
-
-	// A tap drops the ball; while it falls the wheel is held with a segment of its colour (or another) on top.
-	string Drop(bool match)
-	{
-		string said = Do("wait 0.4");   // a new ball comes 0.3 s after a score or a continue
-		var ball = UnityEngine.Object.FindObjectOfType<Rigidbody2D>();
-		var seg = G.circle.GetComponentsInChildren<CollideWithWheelScript>().First(s => (s.tag == ball.tag) == match);
-		var mid = seg.GetComponents<CircleCollider2D>().Aggregate(Vector2.zero, (m, c) => m + c.offset);
-		said += Do("tap");
-		for (int f = 0; f < 120 && ball.tag != "DoNotTriggerAgain"; f++)
-		{
-			G.circle.transform.rotation = Quaternion.Euler(0, 0, (float)Math.Atan2(mid.x, mid.y) * Mathf.Rad2Deg);
-			Engine.Step();
-		}
-		return said + Do("wait 0.1");
-	}
-
 	[Fact]
 	public void Job2_free_play_scores_levels_up_and_a_miss_ends_it_with_gifts_saved()
 	{
