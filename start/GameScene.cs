@@ -132,7 +132,7 @@ static class GameScene
 		g.HUDStars = stars.gameObject;
 		g.percentageInStory = B.Obj("PercentageSlider", story, typeof(Slider)).GetComponent<Slider>();
 		g.percentageInStoryText = B.Label("PercentageText", story, "0%");
-		B.Label("PercentageShadow", g.percentageInStoryText.transform, "0%");
+		B.Label("PercentageShadow", g.percentageInStoryText.transform);
 		g.HUDStoryMode = story.gameObject;
 
 		// Home screen buttons (the remove-ads and music buttons are found by tag).

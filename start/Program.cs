@@ -25,6 +25,8 @@ static class Program
 				Console.Error.WriteLine(e);
 			}
 		}
+		// The end of input quits the game as `quit` does, so what it saves on quit is kept.
+		if (!Game.Quitted) Console.Write(Game.Do("quit"));
 	}
 }
 
@@ -108,12 +110,22 @@ public static class Game
 		return s;
 	}
 
-	// The screen as text: the scene, the active panels of the canvas and the texts shown.
+	// The screen as text: the scene, the ball and wheel and background, the active panels of the canvas and the texts shown.
 	public static string Show()
 	{
 		var sb = new StringBuilder("scene " + Application.loadedLevelName + "\n");
 		var g = UnityEngine.Object.FindObjectOfType<GameControllerScript>();
 		if (g == null) return sb.ToString();
+		// The world: the waiting ball, the wheel segment nearest it (the top of the ring), the wheel, the background.
+		var ball = B.Get(g, "ball") as GameObject;
+		var wheel = B.Get(g, "currentWheelCollider") as GameObject;
+		if (ball != null) sb.Append("ball: " + ball.tag + "\n");
+		if (ball != null && wheel != null)
+			sb.Append("under the ball: " + wheel.GetComponentsInChildren<CircleCollider2D>()
+				.OrderBy(c => (c.transform.TransformPoint(c.offset) - ball.transform.position).magnitude).First().tag + "\n");
+		if (wheel != null) sb.Append("wheel: " + wheel.name + "\n");
+		var bg = g.gameBackground.GetComponent<SpriteRenderer>();
+		sb.Append("background: " + (bg.sprite != null ? bg.sprite.name : bg.color.ToString()) + "\n");
 		var fps = UnityEngine.Object.FindObjectOfType<GUIText>();
 		if (fps != null) sb.Append("fps: " + fps.text + "\n");
 		var canvas = g.GUIContainer.transform;

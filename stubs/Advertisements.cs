@@ -1,4 +1,5 @@
-// Stands in for Unity Ads (UnityEngine.Advertisements): always supported and ready; Show plays nothing and reports Finished.
+// Stands in for Unity Ads (UnityEngine.Advertisements): always supported and ready; Show plays nothing, reports
+// `ad PLACEMENT` to the start and the video as Finished.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -20,6 +21,9 @@ namespace UnityEngine.Advertisements
         public static bool IsReady(string placementId = null) => true;
 
         public static void Show(string placementId = null, ShowOptions options = null)
-            => options?.resultCallback?.Invoke(ShowResult.Finished);
+        {
+            Engine.Say(placementId == null ? "ad" : "ad " + placementId);
+            options?.resultCallback?.Invoke(ShowResult.Finished);
+        }
     }
 }
