@@ -118,6 +118,7 @@ public class AudioManager : MonoBehaviour {
             // AudioSource at the requested volume.
             GameObject go = Instantiate<GameObject>(audio[soundIndex]);
             GetComponent<AudioSource>().PlayOneShot(go.GetComponent<AudioSource>().clip, volume);
+            Destroy(go);
         }
     }
 

@@ -151,6 +151,7 @@ public class BackgroundAnimator : MonoBehaviour {
         if (labelHolder != null) {
 
             Component[] textLabels = labelHolder.GetComponentsInChildren<Text>();
+            changeColor(bgType, textLabels);
         }
 
         Component[] textLabelsWheel;

@@ -46,7 +46,7 @@ public class Crypt: MonoBehaviour {
         desCryptoProvider.Key = byteHash;
         desCryptoProvider.Padding = PaddingMode.PKCS7;
         ICryptoTransform cryptoTransform = desCryptoProvider.CreateEncryptor ();
-        byte[] byteBuff = System.Text.Encoding.ASCII.GetBytes (data);
+        byte[] byteBuff = System.Text.Encoding.UTF8.GetBytes (data);
         return Convert.ToBase64String (cryptoTransform.TransformFinalBlock (byteBuff, 0, byteBuff.Length));
     }
 
@@ -83,7 +83,7 @@ public class Crypt: MonoBehaviour {
         desCryptoProvider.Key = byteHash;
         desCryptoProvider.Padding = PaddingMode.PKCS7;
         ICryptoTransform cryptoTransform = desCryptoProvider.CreateEncryptor ();
-        byte[] byteBuff = System.Text.Encoding.ASCII.GetBytes (data);
+        byte[] byteBuff = System.Text.Encoding.UTF8.GetBytes (data);
         return Convert.ToBase64String (cryptoTransform.TransformFinalBlock (byteBuff, 0, byteBuff.Length));
     }
 

@@ -139,6 +139,7 @@ public class FreePlayController : MonoBehaviour
     public void hideFreePlayMenu ()
     {
         if (isFreeplayMenuVisible) {
+        FreePlayMenu.transform.DOKill();
         FreePlayMenu.transform.DOLocalMoveY (-1273, 0.5f).SetDelay (0.35f).OnComplete (DeactivateFreeplayMenu);
             gameController.circle.transform.DOLocalMoveY (0f, 0.5f).SetEase (Ease.InBack);
             gameController.playAudio ("game", "menu_close");

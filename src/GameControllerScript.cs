@@ -1835,7 +1835,7 @@ public class GameControllerScript : MonoBehaviour {
 		case 5:
 			ball.tag = "WhiteBall";
 			ballSprite.GetComponent<SpriteRenderer>().sprite= Resources.Load("PlayerThemes/Dots/" + Settings.getWheelNameInCurrentMode() + "/WhiteDot", typeof(Sprite)) as Sprite;
-			ballSpawnAnim.GetComponent<ParticleSystem>().startColor = Constants.colorGreenBallEffect;	
+			ballSpawnAnim.GetComponent<ParticleSystem>().startColor = Constants.colorWhiteBallEffect;	
 			break;
 		}
 		

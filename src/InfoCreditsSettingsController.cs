@@ -86,7 +86,9 @@ public class InfoCreditsSettingsController : MonoBehaviour {
     public void hideInfoCreditsPanel(bool playSound = true) {
         if (isInfoCreditsVisible) {
             RectTransform popupTR = gameObject.transform as RectTransform;
-            // Slides out, then deactivateInfoCredits clears the flags and restores layout.
+            // Slides out, then deactivateInfoCredits clears the flags and restores layout; a slide
+            // already running is killed so that it runs once.
+            popupTR.DOKill();
             popupTR.DOAnchorPos(new Vector2(0f, -1100f), 0.3f).OnComplete(deactivateInfoCredits);
             
             if (playSound)
@@ -234,7 +236,7 @@ public class InfoCreditsSettingsController : MonoBehaviour {
 
             Settings.playVoiceMessages = !Settings.playVoiceMessages;
 
-            SwirlyUtils.RecordAnalyticsHit("SETTINGS", "Background Music On/Off", Settings.playBackgroundMusic.ToString());
+            SwirlyUtils.RecordAnalyticsHit("SETTINGS", "Voice Messages On/Off", Settings.playVoiceMessages.ToString());
         }
     }
     public void BackgroundMusicOnOff() {
@@ -263,7 +265,7 @@ public class InfoCreditsSettingsController : MonoBehaviour {
 
     public void ModalResult(string id, string btn, string param = "") {
         bool doClose = true;
-        // Only the free-play reset changes data; other params still close the dialog.
+        // The free-play and story resets change data; other params still close the dialog.
         if (id == "RESET_HIGHSCORES" && btn == "YES") {
             if (param == "freeplay") {
                 Settings.highScoreValue = 0;
@@ -273,6 +275,8 @@ public class InfoCreditsSettingsController : MonoBehaviour {
                 gameController.updateLevelText();
 
                 SwirlyUtils.RecordAnalyticsHit("ACHIEVEMENT", "Reset FREEPLAY Highscores", "Reset highscore in settings");
+            } else if (param == "story") {
+                Settings.resetStagesHighScores();
             }
         }
         if (doClose) {

@@ -91,7 +91,7 @@ public class LevelActivity : MonoBehaviour {
         {
 			if (imageFileName != "FREEPLAY")
             {
-                if (!isCompleted)
+                if (!isCompleted && currentIcon != null)
                 {
                     // The tween id is built from the icon's parent name, so each button owns one
                     // looping tween; an existing one is restarted rather than stacked.
@@ -134,8 +134,11 @@ public class LevelActivity : MonoBehaviour {
 
             // Rewind before Kill puts the icon back at its starting rotation, so a completed stage
             // never freezes mid-wiggle.
-            DOTween.Rewind(Constants.TWEEN_IDS_INSTAGEMENU + currentIcon.transform.parent.name);
-            DOTween.Kill(Constants.TWEEN_IDS_INSTAGEMENU + currentIcon.transform.parent.name);
+            if (currentIcon != null)
+            {
+                DOTween.Rewind(Constants.TWEEN_IDS_INSTAGEMENU + currentIcon.transform.parent.name);
+                DOTween.Kill(Constants.TWEEN_IDS_INSTAGEMENU + currentIcon.transform.parent.name);
+            }
         }
 
     }

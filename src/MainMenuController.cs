@@ -45,9 +45,8 @@ public class MainMenuController : MonoBehaviour {
     *///------------------------------------------------------
     public void stopStagesAnimations()
     {
-        // Looks at direct children only, so buttons nested under pages and rows are not reached
-        // here.
-        foreach (Transform levelButton in this.transform)
+        // Looks at every active descendant, so buttons nested under pages and rows are reached.
+        foreach (Transform levelButton in this.GetComponentsInChildren<Transform>())
         {
             if (levelButton.name != "FREEPLAY")
             {

@@ -37,9 +37,8 @@ public class MyLeaderBoard {
     // METHOD TO UPDATE/POPULATE  LEADERBOARD WITH NEW DATA
     // --------------------------------------------------------
     public void UpdateThisLeaderBoard(string json) {
-        // Replies not starting with '{' are ignored and the previous data stays; an empty string
-        // throws here.
-        if (json[0] == '{') {
+        // Replies not starting with '{', empty ones included, are ignored and the previous data stays.
+        if (json.StartsWith("{")) {
             // convert to json
             JSONObject jr = JSONObject.Parse(json);
 

@@ -947,6 +947,18 @@ public class Settings : MonoBehaviour
 		}
 	}
 	
+	//resets the high scores of every stage; stars and unlocks stay
+	internal static void resetStagesHighScores()
+	{
+		for (int i = 0; i < stageProgressArray.Length; i++)
+		{
+			stageProgressArray[i].highScore2Colors = 0;
+			stageProgressArray[i].highScore3Colors = 0;
+			stageProgressArray[i].highScore4Colors = 0;
+			stageProgressArray[i].highScore5Colors = 0;
+		}
+	}
+	
 	//determines how much it is in iAPs supported by the game to unlock particular level
 	/// <summary>
 	/// Gets the stage price.

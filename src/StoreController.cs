@@ -102,6 +102,17 @@ public class StoreController : MonoBehaviour
                 sellOwnedItem(param, true);
             }
         }
+        if (id == "BUY_FREEPLAYMODE")
+        {
+            if (btn == "YES")
+            {
+                // Closed first, since a failed buy opens the store offer in this dialog.
+                hideModal = false;
+                modalDialog.CloseModalYesNo();
+                buyStageFromOutside("FREEPLAY", null);
+                updateBuyButtonsForOwned();
+            }
+        }
         if (id == "VISIT_STORE")
         {
             if (btn == "YES")

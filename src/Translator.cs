@@ -77,11 +77,10 @@ public class Translator : MonoBehaviour
 //		th-TH:  Thai
 
 		LanguageManager lm = LanguageManager.Instance;
-		// The code is lowercased first, so "sys" matching and the stored Settings value are
-		// case-insensitive. A null input throws here.
-		useLangCode = useLangCode.ToLower();
+		// "sys" is matched in any case; the code itself keeps its case, since supported codes such as
+		// "zh-TW" are mixed case. A null input throws here.
 		//some specified handles
-		if (useLangCode == "sys") {
+		if (useLangCode.ToLower() == "sys") {
 			SmartCultureInfo systemLanguage = lm.GetSupportedSystemLanguage();
 			if (systemLanguage != null)
 			{
@@ -98,8 +97,7 @@ public class Translator : MonoBehaviour
 		var supersetCode = getSupersetCode(useLangCode);
 		// zh_cn = zh-CN
 		if (supersetCode == "zh") {
-			// A bare "zh" is mapped to "zh-CN", which is written in mixed case even though the
-			// input was lowercased.
+			// A bare "zh" is mapped to "zh-CN".
 			supersetCode = "zh-CN";
 		}
 		// The lookup order is the exact code, then the superset, then "en".

@@ -7,7 +7,7 @@ public class Tweens : MonoBehaviour
     internal static void animateCollectibleWithPunch(GameObject objectToAnimate, float defaultScale, string itemIDforTween = "", float delayed = 0.0f)
     {
         // With an id, only tweens carrying that id are killed; without one, every tween on the
-        // object and its transform is rewound and killed.
+        // object's transform is rewound and killed.
         if (itemIDforTween != "")
         {
             objectToAnimate.transform.DORewind(false);
@@ -15,7 +15,7 @@ public class Tweens : MonoBehaviour
         }
         else
         {
-            DOTween.Rewind(objectToAnimate, true);
+            DOTween.Rewind(objectToAnimate.transform, true);
             objectToAnimate.transform.DOKill(false);
         }
         // The punch is added relative to the current scale, so rewinding first stops repeated

@@ -448,8 +448,11 @@ public class WonStarsScreen : MonoBehaviour {
 
 	public void replayStageClick(){
 		closeWonMessageAndShowMenu ();
-		gameController.StageMenuSelector.GetComponent<StageMenuController>().playStage(Settings.currentColorsNumber,false);
-		SwirlyUtils.displayAdIfNotRemoved("android-wonstars-replayclicked");
+		// A lost stage (below 15) is already replayed by closeWonMessageAndShowMenu.
+		if (localScoreValue >= 15) {
+			gameController.StageMenuSelector.GetComponent<StageMenuController>().playStage(Settings.currentColorsNumber,false);
+			SwirlyUtils.displayAdIfNotRemoved("android-wonstars-replayclicked");
+		}
 	}
 
 	public void shareBTNClick(){

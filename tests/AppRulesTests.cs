@@ -12,7 +12,7 @@ public class AppRulesTests : GameTest
 	[Fact]
 	public void Language_exact_code_then_its_superset_then_english_also_for_a_saved_code()
 	{
-		Translator.SwitchLanguage("PL");
+		Translator.SwitchLanguage("pl");
 		Assert.Equal("TAK", Yes);
 		Translator.SwitchLanguage("en-GB");
 		Assert.Equal("YES", Yes);

@@ -1,5 +1,7 @@
 using System.IO;
+using System.Text.RegularExpressions;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // Jobs 10-18: settings and links, dialogs and the back key, version check, ads, leaderboards, rate reminder,
@@ -25,6 +27,10 @@ public class AppTests : GameTest
 		Assert.Contains("Question: Czy chcesz wyzerować rekordy gry swobodnej?", Do("show"));
 		Do("send Modal buttonClicked YES");
 		Assert.Contains("HighScoreText: 0\n  HUDStats/HighLevelText: 1", Do("show").Replace("\r", ""));
+		Settings.setStarsForStage("Swirly", 2, 40);
+		Do("send infoCreditsSetting resetStoryModeHighScores", "send Modal buttonClicked YES");
+		var swirly = Settings.getStageProgressForName("Swirly");
+		Assert.Equal((0, 2), ((int)swirly.highScore2Colors, (int)swirly.stars2Colors));   // stars stay
 
 		foreach (var (button, url) in new[] { ("Rate", "market://details?id="), ("Share", "mailto:?subject="),
 			("HomePage", "https://www.gamestudio.example/"), ("Privacy", "https://www.gamestudio.example/privacy.html"),
@@ -59,7 +65,11 @@ public class AppTests : GameTest
 			"send StageMenuSelector playStage 2", "wait 1");
 		Drop(false);
 		Assert.Contains("HUDWonGame/ResultsPanel/GemsResults: 0", Do("wait 12", "show"));   // TRY AGAIN or DON'T WORRY
-		var said = Do("back", "wait 1", "show");
+		var said = Do("send HUDWonGame replayStageClick", "wait 1");   // replays once, with one ad
+		Assert.Equal((1, 1), (Regex.Matches(said, "sound ball_spawn").Count, Regex.Matches(said, "ad video").Count));
+		Drop(false);
+		Assert.Contains("HUDWonGame/ResultsPanel/GemsResults: 0", Do("wait 12", "show"));
+		said = Do("back", "wait 1", "show");
 		Assert.DoesNotContain("sound ball_spawn", said);
 		Assert.Contains("panels: HUDTop, HUDWheel, HUDHomeScreenButtons, StageMenuSelector\n", said.Replace("\r", ""));
 	}
@@ -124,6 +134,7 @@ public class AppTests : GameTest
 		Assert.Contains("sound voice_nogems", Do(buy));
 		Do("send Modal buttonClicked NO", "wait 1", "send infoCreditsSetting SwitchLang " + Polish);
 		Assert.Contains("sound pl_voice_nogems", Do(buy));
+		Assert.Null(GameObject.Find("pl_voice_nogems(Clone)"));
 		Do("send Modal buttonClicked NO");
 
 		Do("send GameController restartInFreeplayMode", "wait 1", "send freePlaySelector setFreePlayModeWheelName Halloween");
@@ -139,6 +150,7 @@ public class AppTests : GameTest
 		Do("send GameController restartInFreeplayMode", "wait 0.5", "send freePlaySelector setFreePlayModeWheelTheme Hearts", "wait 0.2");
 		Assert.Equal("Hearts", bg.GetComponent<SpriteRenderer>().sprite.name);
 		Assert.True(DG.Tweening.DOTween.IsTweening("tweenBGRotate"));
+		Assert.Equal(Constants.colorForDarkBG, GameObject.FindWithTag("GUI HUD Top").GetComponentInChildren<Text>().color);
 		Do("send freePlaySelector setFreePlayModeWheelTheme Solid", "wait 0.2");
 		Assert.Null(bg.GetComponent<SpriteRenderer>().sprite);
 		Assert.Equal(Settings.freePlaySolidColor, Settings.backgroundUsedColor);

@@ -143,6 +143,13 @@ public class StoreTests : GameTest
 		Assert.Contains("GemsText: 1300", screen);
 		Assert.Contains("StagesTab/List/Lollipop/BuySell/Price: - 1000", screen);
 
+		// Without free play, an item first offers free play, and YES buys it.
+		Do("send StoreController buy StagesTab/List/FREEPLAY", "send Modal buttonClicked YES", "wait 1",
+			"send StoreController nextTab", "send StoreController buy ItemsTab/List/Square");
+		Assert.Contains("Question: Free play items need the free play mode. Unlock it for 100 gems?", Do("show"));
+		Assert.Contains("GemsText: 1250", Do("send Modal buttonClicked YES", "wait 1", "show"));
+		Assert.True(Settings.isStageUnlocked("FREEPLAY"));
+
 		Do("send StoreController hideStore", "wait 1", "send GameController gameMenuClick removeadsBTN", "send Modal buttonClicked YES", "wait 1");
 		Assert.False(Settings.AreAdsRemoved);
 	}
