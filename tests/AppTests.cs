@@ -60,7 +60,7 @@ public class AppTests : GameTest
 		Do("send Modal buttonClicked YES", "wait 1");
 		Assert.True(G.isGameOver);
 
-		// A lost story game's result screen: back leaves to the menu and starts no new game.
+		// A lost story game's result screen: replay starts the stage once; back leaves to the menu and starts no new game.
 		Do("send GameController onPlayButtonClick", "send LevelSelector/Page1/Row1/Swirly enterStage Swirly",
 			"send StageMenuSelector playStage 2", "wait 1");
 		Drop(false);
